@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace NortaZo.VirtualWindows.DemoApp
+{
+    public partial class App : Application
+    {
+    }
+}
