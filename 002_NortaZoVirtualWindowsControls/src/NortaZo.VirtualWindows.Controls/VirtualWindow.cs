@@ -92,10 +92,11 @@ namespace NortaZo.VirtualWindows.Controls
                     RestoreNormalState();
                     break;
                 case WindowState.Maximized:
-                    Maximize();
+                    Maximize(oldValue);
                     break;
                 case WindowState.Minimized:
-                    StoreNormalState();
+                    if (oldValue == WindowState.Normal)
+                        StoreNormalState();
                     break;
             }
         }
@@ -227,9 +228,10 @@ namespace NortaZo.VirtualWindows.Controls
             }
         }
 
-        private void Maximize()
+        private void Maximize(WindowState oldValue)
         {
-            StoreNormalState();
+            if (oldValue == WindowState.Normal)
+                StoreNormalState();
             var owner = OwnerPanel;
 
             if (owner != null)
