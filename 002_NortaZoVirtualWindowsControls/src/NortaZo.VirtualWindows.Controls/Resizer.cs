@@ -40,54 +40,54 @@ namespace NortaZo.VirtualWindows.Controls
         {
             if (TargetElement != null)
             {
-                var pd_x = 0d;
-                var pd_y = 0d;
-                var ewidth = TargetElement.Width;
-                var eheigth = TargetElement.Height;
-                var emin_x = Double.IsNaN(TargetElement.MinWidth) ? 0 : TargetElement.MinWidth;
-                var emin_y = Double.IsNaN(TargetElement.MinHeight) ? 0 : TargetElement.MinHeight;
+                var offsetX = 0d;
+                var offsetY = 0d;
+                var width = TargetElement.Width;
+                var height = TargetElement.Height;
+                var minWidth = Double.IsNaN(TargetElement.MinWidth) ? 0 : TargetElement.MinWidth;
+                var minHeight = Double.IsNaN(TargetElement.MinHeight) ? 0 : TargetElement.MinHeight;
 
                 int rDir = (int)Direction;
 
                 if ((rDir & (int)ResizeDirection.Left) != 0)
                 {
-                    ewidth -= e.HorizontalChange;
-                    pd_x = e.HorizontalChange;
+                    width -= e.HorizontalChange;
+                    offsetX = e.HorizontalChange;
                 }
 
                 if ((rDir & (int)ResizeDirection.Top) != 0)
                 {
-                    eheigth -= e.VerticalChange;
-                    pd_y = e.VerticalChange;
+                    height -= e.VerticalChange;
+                    offsetY = e.VerticalChange;
                 }
 
                 if ((rDir & (int)ResizeDirection.Right) != 0)
                 {
-                    ewidth += e.HorizontalChange;
+                    width += e.HorizontalChange;
                 }
 
                 if ((rDir & (int)ResizeDirection.Bottom) != 0)
                 {
-                    eheigth += e.VerticalChange;
+                    height += e.VerticalChange;
                 }
 
-                if (ewidth < emin_x)
+                if (width < minWidth)
                 {
-                    ewidth = emin_x;
-                    pd_x = 0;
+                    width = minWidth;
+                    offsetX = 0;
                 }
 
-                if (eheigth < emin_y)
+                if (height < minHeight)
                 {
-                    eheigth = emin_y;
-                    pd_y = 0;
+                    height = minHeight;
+                    offsetY = 0;
                 }
 
-                TargetElement.Width = ewidth;
-                TargetElement.Height = eheigth;
+                TargetElement.Width = width;
+                TargetElement.Height = height;
 
-                PositionTransform.X += pd_x;
-                PositionTransform.Y += pd_y;
+                PositionTransform.X += offsetX;
+                PositionTransform.Y += offsetY;
             }
         }
     }
