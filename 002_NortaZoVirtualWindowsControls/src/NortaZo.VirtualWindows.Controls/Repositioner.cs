@@ -133,7 +133,7 @@ namespace NortaZo.VirtualWindows.Controls
         }
         public static readonly DependencyProperty CommandProperty =
                     DependencyProperty.Register("Command", typeof(ICommand), typeof(Repositioner),
-                    new UIPropertyMetadata((PropertyChangedCallback)null));
+                    new UIPropertyMetadata(null));
 
         #endregion
 
@@ -146,7 +146,7 @@ namespace NortaZo.VirtualWindows.Controls
         }
         public static readonly DependencyProperty CommandParameterProperty =
                 DependencyProperty.Register("CommandParameter", typeof(object), typeof(Repositioner),
-                    new UIPropertyMetadata((PropertyChangedCallback)null));
+                    new UIPropertyMetadata(null));
         #endregion
 
         #region CommandTarget
@@ -158,7 +158,7 @@ namespace NortaZo.VirtualWindows.Controls
         }
         public static readonly DependencyProperty CommandTargetProperty =
                 DependencyProperty.Register("CommandTarget", typeof(IInputElement), typeof(Repositioner),
-                    new UIPropertyMetadata((PropertyChangedCallback)null));
+                    new UIPropertyMetadata(null));
 
         #endregion
 

@@ -47,26 +47,26 @@ namespace NortaZo.VirtualWindows.Controls
                 var minWidth = Double.IsNaN(TargetElement.MinWidth) ? 0 : TargetElement.MinWidth;
                 var minHeight = Double.IsNaN(TargetElement.MinHeight) ? 0 : TargetElement.MinHeight;
 
-                int rDir = (int)Direction;
+                var direction = Direction;
 
-                if ((rDir & (int)ResizeDirection.Left) != 0)
+                if ((direction & ResizeDirection.Left) != 0)
                 {
                     width -= e.HorizontalChange;
                     offsetX = e.HorizontalChange;
                 }
 
-                if ((rDir & (int)ResizeDirection.Top) != 0)
+                if ((direction & ResizeDirection.Top) != 0)
                 {
                     height -= e.VerticalChange;
                     offsetY = e.VerticalChange;
                 }
 
-                if ((rDir & (int)ResizeDirection.Right) != 0)
+                if ((direction & ResizeDirection.Right) != 0)
                 {
                     width += e.HorizontalChange;
                 }
 
-                if ((rDir & (int)ResizeDirection.Bottom) != 0)
+                if ((direction & ResizeDirection.Bottom) != 0)
                 {
                     height += e.VerticalChange;
                 }
