@@ -50,7 +50,7 @@ namespace NortaZo.VirtualWindows.Controls
 
         #endregion
 
-        #region Title Foreground Property
+        #region CaptionForeground Property
 
         public static readonly DependencyProperty CaptionForegroundProperty = DependencyProperty.Register("CaptionForeground",
             typeof(Brush), typeof(VirtualWindow), new UIPropertyMetadata(Brushes.White));
@@ -209,7 +209,7 @@ namespace NortaZo.VirtualWindows.Controls
             }
             int addValue = (maxZIndex == 0) ? 1 : -1; // Указываем, следует ли ставить элемент вниз
                                                       // или вверх остальным
-            int currWindowIndex = Panel.GetZIndex(this); // Записываем временную переменную
+            int currentWindowZIndex = Panel.GetZIndex(this); // Записываем временную переменную
 
             foreach (UIElement element in panel.Children)
             {
@@ -219,10 +219,10 @@ namespace NortaZo.VirtualWindows.Controls
                 }
                 else
                 {
-                    int currentZIndex = Panel.GetZIndex(element);
-                    if (currWindowIndex != currentZIndex)
+                    int elementZIndex = Panel.GetZIndex(element);
+                    if (currentWindowZIndex != elementZIndex)
                     {
-                        Panel.SetZIndex(element, currentZIndex + addValue);
+                        Panel.SetZIndex(element, elementZIndex + addValue);
                     }
                 }
             }
